@@ -111,7 +111,7 @@ namespace ppscd
                     xpair.Destination.Location = new ListLocation(null, listUrl);
                     xpair.Destination.Title = xpair.Source.Title;
 
-                    Console.WriteLine("Updated location to " + xpair.Source.Location.ListUrl);
+                    Console.WriteLine("Updated location to " + xpair.Destination.Location.ListUrl);
             }
         }
 

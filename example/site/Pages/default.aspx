@@ -1,0 +1,1 @@
+<h1>Business Intelligence Center</h1>
