@@ -16,7 +16,7 @@ namespace Microsoft.PerformancePoint.Scorecards.DesignerWorkspace
     /// </summary>
     public class ScorecardModel
     {
-        public static readonly TimeSpan DefaultTimeout = TimeSpan.FromMinutes(5);
+        private static readonly TimeSpan DefaultTimeout = TimeSpan.FromMinutes(5);
 
         private static readonly ScorecardModel instance = new ScorecardModel();
 
@@ -33,7 +33,7 @@ namespace Microsoft.PerformancePoint.Scorecards.DesignerWorkspace
             return instance;
         }
 
-        public TimeSpan Timeout { get; private set; }
+        internal TimeSpan Timeout { get; private set; }
 
         public List<DataSource> DataSourcesInWorkspace { get; private set; }
 
