@@ -84,7 +84,7 @@ namespace ppscd
             if (string.IsNullOrEmpty(workspaceFilePath))
                 throw new ArgumentNullException("workspaceFilePath");
 
-            this.importer.OverwriteDataSources = true;
+            this.importer.OverwriteDataSources = this.OverwriteDataSources;
             this.importer.WorkspaceFile = workspaceFilePath;
             this.importer.ScorecardServerUrl = this.ScorecardServerUrl;
             this.importer.SiteCollectionUrl = this.SiteCollectionUrl;

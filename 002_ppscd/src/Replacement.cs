@@ -43,7 +43,7 @@ namespace ppscd
 
         public static string ReplaceFirst(string old, List<Replacement> replacements)
         {
-            if (replacements == null)
+            if (replacements == null || old == null)
             {
                 return old;
             }

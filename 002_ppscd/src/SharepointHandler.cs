@@ -7,8 +7,8 @@ namespace ppscd
 {
     /// <summary>
     /// Provides a duplicate of the site proxy in a shared location.
-    /// This allows opening the site only once, prepopulating a list
-    /// of all PerformancePoint Content, and tracking the welcome
+    /// This allows prepopulating a list of all PerformancePoint
+    /// Content, and tracking the welcome
     /// page during import. This maintains responsiveness during
     /// import, prevents a STA exception, and allows resetting the
     /// home page if it is encountered during import.
@@ -33,7 +33,7 @@ namespace ppscd
         private static SharepointHandler mHandler;
 
         private string mWelcomePage = "";
-        private List<SPListItem> sharepointItems = new List<SPListItem>();
+        private List<Tuple<string, Guid>> sharepointItems = new List<Tuple<string, Guid>>();
         private string destinationServer = "";
         private string siteCollectionPath = "";
 
@@ -73,11 +73,11 @@ namespace ppscd
                                 {
                                     mWelcomePage = web.RootFolder.WelcomePage;
                                     this.SetHomePage(web, "Pages/ppssample.aspx");
-                                    break;
+                                    continue;
                                 }
                                 else if (item.ContentType.Name.ToUpper().Contains("performancepoint".ToUpper()))
                                 {
-                                    sharepointItems.Add(item);
+                                    sharepointItems.Add(Tuple.Create(page, item.UniqueId));
                                 }
                             }
                         }
@@ -95,11 +95,17 @@ namespace ppscd
             {
                 Console.WriteLine("Preparing to remove " + sharepointItems.Count + " items from the deployed locations");
                 int numOfDeleted = 0;
-                while (sharepointItems.Count > 0)
+                using (SPSite site = new SPSite(this.destinationServer))
                 {
-                    sharepointItems[0].Delete();
-                    sharepointItems.RemoveAt(0);
-                    numOfDeleted++;
+                    using (var web = site.OpenWeb(this.siteCollectionPath))
+                    {
+                        while (sharepointItems.Count > 0)
+                        {
+                            web.Lists.TryGetList(sharepointItems[0].Item1).GetItemByUniqueId(sharepointItems[0].Item2).Delete();
+                            sharepointItems.RemoveAt(0);
+                            numOfDeleted++;
+                        }
+                    }
                 }
                 Console.WriteLine("There were removed " + numOfDeleted + " items");
             }

@@ -139,6 +139,14 @@ namespace Microsoft.SharePoint
         {
             get { return Directory.GetFiles(this.path).OrderBy(file => file, StringComparer.Ordinal).Select(file => new SPListItem(file)).ToList(); }
         }
+
+        /// <summary>
+        /// Gets the item of that id; throws when the list has none
+        /// </summary>
+        public SPListItem GetItemByUniqueId(Guid uniqueId)
+        {
+            return this.Items.First(item => item.UniqueId == uniqueId);
+        }
     }
 
     public class SPListItem

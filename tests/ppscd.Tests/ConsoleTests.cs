@@ -57,14 +57,14 @@ namespace ppscd.Tests
         {
             this.Prepare(this.Site, "true");
             var welcomePage = Path.Combine(this.Site, "WelcomePage.txt");
-            File.WriteAllText(welcomePage, "Lists/PerformancePoint Content/welcome.aspx");
-            File.WriteAllText(Path.Combine(this.Content, "welcome.aspx"), "");
+            File.WriteAllText(welcomePage, "Lists/PerformancePoint Content/Home.aspx");
+            File.WriteAllText(Path.Combine(this.Content, "Home.aspx"), "");
             File.WriteAllText(Path.Combine(this.Content, "Old.xml"), "<ReportView Name='Old' ContentType='PerformancePoint ReportView' />");
             var (exitCode, output) = this.Run();
             Assert.True(exitCode == 0, output);
             Assert.False(File.Exists(Path.Combine(this.Content, "Old.xml")));
-            Assert.True(File.Exists(Path.Combine(this.Content, "welcome.aspx")));
-            Assert.Equal("Lists/PerformancePoint Content/welcome.aspx", File.ReadAllText(welcomePage));
+            Assert.True(File.Exists(Path.Combine(this.Content, "Home.aspx")));
+            Assert.Equal("Lists/PerformancePoint Content/Home.aspx", File.ReadAllText(welcomePage));
         }
 
         [Fact]

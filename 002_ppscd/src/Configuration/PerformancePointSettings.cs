@@ -58,7 +58,7 @@ namespace ppscd.Configuration
         /// Gets or sets the site collection path
         /// </summary>
         [XmlAttribute]
-        public string SiteCollectionPath { get; set; }
+        public string SiteCollectionPath { get { return m_siteCollectionPath; } set { m_siteCollectionPath = value; } }
 
         /// <summary>
         /// Gets or sets all the DataSources information
@@ -96,7 +96,10 @@ namespace ppscd.Configuration
                     XmlSerializer xSerializer = new XmlSerializer(typeof(PerformancePointSettings));
 
                     // Deserialize the current settings from the 'ppcd.config' file in the current working directory.
-                    m_configuration = xSerializer.Deserialize(new XmlTextReader("ppcd.config") { XmlResolver = null }) as PerformancePointSettings;
+                    using (var reader = new XmlTextReader("ppcd.config") { XmlResolver = null })
+                    {
+                        m_configuration = xSerializer.Deserialize(reader) as PerformancePointSettings;
+                    }
                 }
                 return m_configuration;
             }
