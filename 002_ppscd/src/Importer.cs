@@ -92,7 +92,7 @@ namespace ppscd
 
             var wait = new AutoResetEvent(false);
 
-            importer.OpenCompleted += (param0, param1) =>
+            importer.OpenCompleted += (sender, e) =>
             {
                 wait.Set();
             };
@@ -101,17 +101,17 @@ namespace ppscd
 
             wait.WaitOne();
 
-            foreach (var xpair in this.importer.Locations)
+            foreach (var pair in this.importer.Locations)
             {
 
-                var listUrl = Replacement.ReplaceFirst(xpair.Source.Location.ListUrl, Configuration.PerformancePointSettings.Current.Locations);
-                    Console.WriteLine("Found existing location " + xpair.Source.Location.ListUrl);
+                var listUrl = Replacement.ReplaceFirst(pair.Source.Location.ListUrl, Configuration.PerformancePointSettings.Current.Locations);
+                    Console.WriteLine("Found existing location " + pair.Source.Location.ListUrl);
 
-                    xpair.Destination = new RepositoryList();
-                    xpair.Destination.Location = new ListLocation(null, listUrl);
-                    xpair.Destination.Title = xpair.Source.Title;
+                    pair.Destination = new RepositoryList();
+                    pair.Destination.Location = new ListLocation(null, listUrl);
+                    pair.Destination.Title = pair.Source.Title;
 
-                    Console.WriteLine("Updated location to " + xpair.Destination.Location.ListUrl);
+                    Console.WriteLine("Updated location to " + pair.Destination.Location.ListUrl);
             }
         }
 
@@ -124,7 +124,7 @@ namespace ppscd
         {
             var wait = new AutoResetEvent(false);
 
-            importer.ImportCompleted += (param0, param1) =>
+            importer.ImportCompleted += (sender, e) =>
             {
                 wait.Set();
             };
@@ -219,11 +219,11 @@ namespace ppscd
             var elements = new List<FirstClassElement>();
             FirstClassElementCollection items;
 
-            foreach (var xpair in this.importer.Locations)
+            foreach (var pair in this.importer.Locations)
             {
                 try
                 {
-                    items = Configuration.PerformancePointSettings.Current.GetAuthoringService().GetListItems(xpair.Destination.Location.ListUrl);
+                    items = Configuration.PerformancePointSettings.Current.GetAuthoringService().GetListItems(pair.Destination.Location.ListUrl);
                 }
                 catch (Exception)
                 {
