@@ -52,8 +52,7 @@ namespace ppscd
             {
                 if (!string.IsNullOrEmpty(replacement.Replace) && old.Contains(replacement.Replace))
                 {
-                    var retVal = old.Replace(replacement.Replace, replacement.With);
-                    return retVal;
+                    return old.Replace(replacement.Replace, replacement.With);
                 }
             }
 
@@ -63,9 +62,7 @@ namespace ppscd
         public static void R<T>(T t, Expression<Operation<T>> member, List<Replacement> replacements)
         {
 
-            LambdaExpression memberExpression = member;
-
-            var body = memberExpression.Body as MemberExpression;
+            var body = member.Body as MemberExpression;
 
             var property = body.Member;
 
