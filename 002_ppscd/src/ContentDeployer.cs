@@ -68,29 +68,29 @@ namespace ppscd
         /// </summary>
         private void ReplaceDataSource(DataSource dataSource, DataSources replacements)
         {
-            Replacement.R(dataSource, x => x.ConnectionString, replacements.ConnectionString);
-            Replacement.R(dataSource, x => x.ServerName, replacements.ServerName);
+            Replacement.ReplaceProperty(dataSource, x => x.ConnectionString, replacements.ConnectionString);
+            Replacement.ReplaceProperty(dataSource, x => x.ServerName, replacements.ServerName);
             switch (dataSource.SourceName)
             {
                 case "AnalysisServices":
-                    Replacement.R(dataSource, x => x.ServerName, replacements.AnalysisServices.ServerName);
-                    Replacement.R(dataSource, x => x.DatabaseName, replacements.AnalysisServices.DatabaseName);
-                    Replacement.R(dataSource, x => x.CubeName, replacements.AnalysisServices.CubeName);
+                    Replacement.ReplaceProperty(dataSource, x => x.ServerName, replacements.AnalysisServices.ServerName);
+                    Replacement.ReplaceProperty(dataSource, x => x.DatabaseName, replacements.AnalysisServices.DatabaseName);
+                    Replacement.ReplaceProperty(dataSource, x => x.CubeName, replacements.AnalysisServices.CubeName);
                     break;
                 case "ExcelServices":
-                    Replacement.R(dataSource, x => x.SharePointSite, replacements.ExcelServices.SharePointSite);
-                    Replacement.R(dataSource, x => x.DocumentLibrary, replacements.ExcelServices.DocumentLibrary);
-                    Replacement.R(dataSource, x => x.ExcelWorkbook, replacements.ExcelServices.ExcelWorkbook);
+                    Replacement.ReplaceProperty(dataSource, x => x.SharePointSite, replacements.ExcelServices.SharePointSite);
+                    Replacement.ReplaceProperty(dataSource, x => x.DocumentLibrary, replacements.ExcelServices.DocumentLibrary);
+                    Replacement.ReplaceProperty(dataSource, x => x.ExcelWorkbook, replacements.ExcelServices.ExcelWorkbook);
                     break;
                 case "SQLServer":
-                    Replacement.R(dataSource, x => x.ServerName, replacements.SQLServer.ServerName);
-                    Replacement.R(dataSource, x => x.DatabaseName, replacements.SQLServer.DatabaseName);
-                    Replacement.R(dataSource, x => x.TableName, replacements.SQLServer.TableName);
+                    Replacement.ReplaceProperty(dataSource, x => x.ServerName, replacements.SQLServer.ServerName);
+                    Replacement.ReplaceProperty(dataSource, x => x.DatabaseName, replacements.SQLServer.DatabaseName);
+                    Replacement.ReplaceProperty(dataSource, x => x.TableName, replacements.SQLServer.TableName);
                     break;
                 case "SharePointList":
-                    Replacement.R(dataSource, x => x.SharePointSite, replacements.SharePointList.SharePointSite);
-                    Replacement.R(dataSource, x => x.SharePointSiteList, replacements.SharePointList.SharePointSiteList);
-                    Replacement.R(dataSource, x => x.List, replacements.SharePointList.List);
+                    Replacement.ReplaceProperty(dataSource, x => x.SharePointSite, replacements.SharePointList.SharePointSite);
+                    Replacement.ReplaceProperty(dataSource, x => x.SharePointSiteList, replacements.SharePointList.SharePointSiteList);
+                    Replacement.ReplaceProperty(dataSource, x => x.List, replacements.SharePointList.List);
                     break;
             }
         }
@@ -103,17 +103,17 @@ namespace ppscd
             switch (report.TypeName)
             {
                 case "WebPages":
-                    Replacement.R(report, x => x.URL, replacements.WebPages.URL);
+                    Replacement.ReplaceProperty(report, x => x.URL, replacements.WebPages.URL);
                     break;
                 case "ProClarityReports":
-                    Replacement.R(report, x => x.ServerURL, replacements.ProClarityReports.ServerURL);
+                    Replacement.ReplaceProperty(report, x => x.ServerURL, replacements.ProClarityReports.ServerURL);
                     break;
                 case "ExcelServicesReports":
-                    Replacement.R(report, x => x.WorkbookUri, replacements.ExcelServicesReports.WorkbookUri);
+                    Replacement.ReplaceProperty(report, x => x.WorkbookUri, replacements.ExcelServicesReports.WorkbookUri);
                     break;
                 case "ReportingServicesReports":
-                    Replacement.R(report, x => x.ReportServerURL, replacements.ReportingServicesReports.ReportServerURL);
-                    Replacement.R(report, x => x.ReportURL, replacements.ReportingServicesReports.ReportURL);
+                    Replacement.ReplaceProperty(report, x => x.ReportServerURL, replacements.ReportingServicesReports.ReportServerURL);
+                    Replacement.ReplaceProperty(report, x => x.ReportURL, replacements.ReportingServicesReports.ReportURL);
                     break;
             }
         }

@@ -59,7 +59,7 @@ namespace ppscd
             return old;
         }
 
-        public static void R<T>(T t, Expression<Func<T, string>> member, List<Replacement> replacements)
+        public static void ReplaceProperty<T>(T t, Expression<Func<T, string>> member, List<Replacement> replacements)
         {
 
             var body = member.Body as MemberExpression;

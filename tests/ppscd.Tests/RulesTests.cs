@@ -15,10 +15,10 @@ namespace ppscd.Tests
         }
 
         [Fact]
-        public void RReplacesTheNamedProperty()
+        public void ReplacePropertyReplacesTheNamedProperty()
         {
             var dataSource = new DataSource { ServerName = "sql-test", DatabaseName = "test" };
-            Replacement.R(dataSource, x => x.ServerName, new List<Replacement> { new Replacement("test", "prod") });
+            Replacement.ReplaceProperty(dataSource, x => x.ServerName, new List<Replacement> { new Replacement("test", "prod") });
             Assert.Equal("sql-prod", dataSource.ServerName);
             Assert.Equal("test", dataSource.DatabaseName);
         }
